@@ -1,7 +1,7 @@
 using TALLENEX.DstvReader;
-using TALLENEX.Shared.Geometry;
+using AC.Shared.Geometry;
 using System;
-using StruCam;
+using TALLENEX.StruCam;
 using static System.Environment;
 
 namespace TALLENEX.DstvReader

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using AC.Shared.Geometry;
-using AC.DSTV;
+using TALLENEX.DstvReader;
 
 namespace TALLENEX.StruCam
 {
