@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using AC.Shared.Geometry;
 using TALLENEX.StruCam;
+using Examples;
 using Xunit;
 
 namespace Tests
@@ -16,7 +17,7 @@ namespace Tests
         [Fact]
         public void BeamVersion30WritesHeaderDrillLinesAttributesAndShapeProfile()
         {
-            string[] lines = Pieces.Write(Pieces.Beam(), 30);
+            string[] lines = CamFile.Write(Pieces.Beam(), 30);
 
             Assert.Matches(@"^\* Contract : C1    Mark : B1    Revision :      Date : \d\d/\d\d/\d\d\.\d\d:\d\d    Version : 3\.0    Type : ME$", lines[0]);
             Assert.Equal(new[] { "300.000,165.000,6.000" }, After(lines, "* Size", 1));
@@ -36,7 +37,7 @@ namespace Tests
         [Fact]
         public void BeamVersion15WritesFixedWidthFieldsAndNoLaterSections()
         {
-            string[] lines = Pieces.Write(Pieces.Beam(), 15);
+            string[] lines = CamFile.Write(Pieces.Beam(), 15);
 
             Assert.Contains("Version : 1.5    Type : ME", lines[0]);
             Assert.Equal(new[] { "    2" }, After(lines, "* Quantity", 1));
@@ -51,7 +52,7 @@ namespace Tests
         [Fact]
         public void PlateWritesItsContourClockwiseFromBottomLeftAndItsScribeFitting()
         {
-            string[] lines = Pieces.Write(Pieces.Plate(), 30);
+            string[] lines = CamFile.Write(Pieces.Plate(), 30);
 
             Assert.Equal(new[] { "4", "*Web Front", "v",
                 "0.000000,0.000000,0.0,0.0,0.0,0.0", "0.000000,200.000000,0.0,0.0,0.0,0.0",
@@ -76,7 +77,7 @@ namespace Tests
             piece.Profiles.Add(rear);
 
             Assert.Equal(new[] { "    5", "0.000,50.000,1", "100.000,50.000,1", "100.000,0.000,1", "0.000,0.000,1", "0.000,50.000,1" },
-                After(Pieces.Write(piece, 30), "* Profile, No of points", 6));
+                After(CamFile.Write(piece, 30), "* Profile, No of points", 6));
         }
 
         [Fact]
@@ -87,7 +88,7 @@ namespace Tests
             piece.RightExtension = 50;
             Pieces.AddHole(piece, Face.Web, ToolType.Drill, 10.4, 50, 18, HoleReference.BottomEdge);
 
-            string[] lines = Pieces.Write(piece, 15);
+            string[] lines = CamFile.Write(piece, 15);
             Assert.Equal(new[] { "   550.000" }, After(lines, "* Length", 1));
             Assert.StartsWith("   110.0 W", After(lines, "*  X-ABS A      DIM    TOOL   TYPE   SLOT", 1)[0]);
             Assert.Equal(new[] { "   100.000     0.000" }, After(lines, "v", 1));
@@ -95,7 +96,7 @@ namespace Tests
             piece = Pieces.Plate();
             piece.LeftExtension = 100;
             Pieces.AddHole(piece, Face.Web, ToolType.Drill, 10.4, 50, 18, HoleReference.BottomEdge);
-            lines = Pieces.Write(piece, 30);
+            lines = CamFile.Write(piece, 30);
             Assert.StartsWith("10.400000,W,", After(lines, "*  X-ABS A      DIM    TOOL   TYPE   SLOT", 1)[0]);
             Assert.Equal("100.000000,0.000000,0.0,0.0,0.0,0.0", After(lines, "v", 1)[0]);
         }
@@ -107,7 +108,7 @@ namespace Tests
             angle.WebMitres = new[] { 45.0, 30.0 };
             Pieces.AddHole(angle, Face.Web, ToolType.Drill, 1000, 30, 18, HoleReference.TopEdge);
 
-            string[] lines = Pieces.Write(angle, 30);
+            string[] lines = CamFile.Write(angle, 30);
             Assert.Equal(new[] { "45.00" }, After(lines, "* Mitre F", 1));
             Assert.Equal(new[] { "30.00" }, After(lines, "* Mitre R", 1));
             Assert.Equal("4000.000000,W,30.000000,T,18.000000,,D+,     ", After(lines, "*  X-ABS A      DIM    TOOL   TYPE   SLOT", 1)[0]);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using AC.Shared.Geometry;
 using TALLENEX.StruCam;
+using Examples;
 using Xunit;
 
 namespace Tests
@@ -54,10 +55,10 @@ namespace Tests
             Piece angle = Pieces.Make("A", "RSA", 100, 75);
             Pieces.AddHole(angle, Face.Web, ToolType.Drill, 1, 60, 18, HoleReference.CentreLineNegativeDirection);
 
-            string[] beamLines = Pieces.Write(beam, 30).SkipWhile(l => !l.StartsWith("*  X-ABS")).Skip(1).Take(4).ToArray();
+            string[] beamLines = CamFile.Write(beam, 30).SkipWhile(l => !l.StartsWith("*  X-ABS")).Skip(1).Take(4).ToArray();
             Assert.Equal(new[] { "-60.000000,", "60.000000,", "30.000000,", "," }, beamLines.Select(l => l.Split(',')[2] + ","));
             Assert.StartsWith("4.000000,s,,", beamLines[3]);
-            Assert.Contains("4999.000000,W,-20.000000,C,18.000000,,D+,     ", Pieces.Write(angle, 30));
+            Assert.Contains("4999.000000,W,-20.000000,C,18.000000,,D+,     ", CamFile.Write(angle, 30));
         }
 
         [Fact]

@@ -1,11 +1,10 @@
-using System.IO;
 using AC.Shared.Geometry;
 using TALLENEX.StruCam;
 
-namespace Tests
+namespace Examples
 {
     /// <summary>
-    /// Pieces built by hand for the CAM writer tests.
+    /// Pieces built by hand, as a host would hand them to the post-processor.
     /// </summary>
     public static class Pieces
     {
@@ -68,13 +67,6 @@ namespace Tests
             fitting.AddContour(scribe);
             plate.Fittings.Add(fitting);
             return plate;
-        }
-
-        public static string[] Write(Piece piece, int version)
-        {
-            string file = Path.GetTempFileName();
-            new CamWriter(piece).Write(file, version);
-            return File.ReadAllLines(file);
         }
     }
 }
