@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using System.Threading;
+using LorviVia.BIMReview.SolidWorks2013Addin;
+using SolidWorks.Interop.sldworks;
 using TALLENEX.Interfaces;
 using TALLENEX.StruCam;
 
@@ -10,10 +13,12 @@ namespace Examples
 {
     /// <summary>
     /// Plays the host of each part: `strucam OUTDIR` runs the post-processor plug-in on two pieces,
-    /// `strucam-options` opens its options window.
+    /// `strucam-options` opens its options window, `solidworks A.stl [B.stl ...]` plays SolidWorks
+    /// with the stand-in and clicks the add-in's export.
     /// </summary>
     public static class Program
     {
+        [STAThread]
         public static int Main(string[] args)
         {
             string verb = args.Length > 0 ? args[0] : string.Empty;
@@ -23,6 +28,8 @@ namespace Examples
                     return args.Length == 2 ? RunStruCam(args[1]) : Usage();
                 case "strucam-options":
                     return RunStruCamOptions();
+                case "solidworks":
+                    return args.Length > 1 ? RunSolidWorks(args.Skip(1).ToArray()) : Usage();
                 default:
                     return Usage();
             }
@@ -30,7 +37,7 @@ namespace Examples
 
         private static int Usage()
         {
-            Console.Error.WriteLine("usage: Examples.exe strucam OUTDIR | strucam-options");
+            Console.Error.WriteLine("usage: Examples.exe strucam OUTDIR | strucam-options | solidworks A.stl [B.stl ...]");
             return 2;
         }
 
@@ -91,6 +98,34 @@ namespace Examples
                 return 1;
             }
             Console.WriteLine("Options window closed with " + e.Result);
+            return 0;
+        }
+    
+        /// <summary>
+        /// Opens one STL file as a part, or several as an assembly of them, connects the add-in as
+        /// SolidWorks does and clicks its menu item.
+        /// </summary>
+        private static int RunSolidWorks(string[] stlFiles)
+        {
+            ModelDoc2 document;
+            if (stlFiles.Length == 1)
+            {
+                document = PartDoc.OpenStl(stlFiles[0]);
+            }
+            else
+            {
+                var assembly = new AssemblyDoc("Assembly");
+                foreach (string stlFile in stlFiles)
+                {
+                    assembly.AddComponent(PartDoc.OpenStl(stlFile), new double[] { 1, 0, 0, 0, 1, 0, 0, 0, 1 }, new double[3], 1);
+                }
+                document = assembly;
+            }
+            var solidWorks = new SldWorks { ActiveDoc = document };
+            var addin = new SwAddin();
+            addin.ConnectToSW(solidWorks, 1);
+            solidWorks.ClickMenuItem(SwAddin.ExportMenuItem);
+            addin.DisconnectFromSW();
             return 0;
         }
     }
