@@ -557,10 +557,10 @@ namespace LorviVia.BIMReview.SolidWorks2013Addin
             type = typeof(string);
             break;
         }
-
-        // A definition is added only for a name that has none yet.
-        model.AddAttributeDefinition(name, type);
       }
+
+      // A definition is added only for a name that has none yet.
+      model.AddAttributeDefinition(name, type);
     }
 
     /// <summary>
