@@ -18,7 +18,7 @@ namespace LorviVia.BIMReview.InventorAddin
     /// Saves a document in the same layout its own save uses, calling members of the document types
     /// by name through reflection instead of binding to them at compile time.
     /// </summary>
-    public static class StruWalkerDocumentExtensions
+    public static partial class StruWalkerDocumentExtensions
     {
         public static void SerializeToFileExt(
             this StruWalkerDocument d,
