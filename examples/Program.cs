@@ -70,6 +70,7 @@ namespace Examples
             Plugin plugin = LoadStruCam();
             if (!plugin.PostProcessedLoaded)
             {
+                Console.Error.WriteLine("Plug-in not loaded " + plugin.LoadError);
                 return 1;
             }
             plugin.InternalPlugIn.OutputTextEvent += (sender, e) => Console.WriteLine(e.Text);

@@ -97,7 +97,7 @@ namespace Tests
             piece.LeftExtension = 100;
             Pieces.AddHole(piece, Face.Web, ToolType.Drill, 10.4, 50, 18, HoleReference.BottomEdge);
             lines = CamFile.Write(piece, 30);
-            Assert.StartsWith("10.400000,W,", After(lines, "*  X-ABS A      DIM    TOOL   TYPE   SLOT", 1)[0]);
+            Assert.StartsWith("110.400000,W,", After(lines, "*  X-ABS A      DIM    TOOL   TYPE   SLOT", 1)[0]);
             Assert.Equal("100.000000,0.000000,0.0,0.0,0.0,0.0", After(lines, "v", 1)[0]);
         }
 

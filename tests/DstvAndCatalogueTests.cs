@@ -113,8 +113,12 @@ namespace Tests
         }
 
         [Fact]
-        public void RefusesTwoDifferentNonSymmetricReferences()
+        public void TakesOneNonSymmetricReferenceAmongSymmetricPointsAndRefusesTwo()
         {
+            var scribe = new ScribeContour(new Piece(), Dstv(Face.Web,
+                Point(0, 0, 0, DimensionReference.Symmetric), Point(10, 0, 0, DimensionReference.Bottom)));
+            Assert.Equal(DimensionReference.Bottom, scribe.DstvDimensionalReference);
+
             Assert.Throws<Exception>(() => new ScribeContour(new Piece(), Dstv(Face.Web,
                 Point(0, 0, 0, DimensionReference.Top), Point(10, 0, 0, DimensionReference.Symmetric), Point(20, 0, 0, DimensionReference.Bottom))));
         }

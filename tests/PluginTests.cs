@@ -26,11 +26,19 @@ namespace Tests
                 Assert.Equal(string.Empty, plugin.Title());
             }
         }
+
+        [Fact]
+        public void LoadsFromAFolderGivenRelativeToTheCurrentOne()
+        {
+            string relative = new Uri(Environment.CurrentDirectory + "/").MakeRelativeUri(new Uri(AppDomain.CurrentDomain.BaseDirectory)).ToString();
+            var plugin = new Plugin(Path.Combine(".", Uri.UnescapeDataString(relative)), "TALLENEX.StruCam");
+            Assert.True(plugin.PostProcessedLoaded, plugin.LoadError);
+        }
     }
 
     public class PostProcessorPlugInTests
     {
-        private static List<string> Run(string outputDirectory, List<int> progress)
+        private static List<string> Run(string outputDirectory, List<int> progress, Piece plate = null)
         {
             var plugin = new Plugin(AppDomain.CurrentDomain.BaseDirectory, "TALLENEX.StruCam");
             var texts = new List<string>();
@@ -42,7 +50,7 @@ namespace Tests
                 MarkRecordList = new List<MarkRecord>
                 {
                     new MarkRecord { Mark = "B1", Piece = Pieces.Beam() },
-                    new MarkRecord { Mark = "P1", Piece = Pieces.Plate() }
+                    new MarkRecord { Mark = "P1", Piece = plate ?? Pieces.Plate() }
                 }
             };
             Assert.True(plugin.RunCmd(null, new DoWorkEventArgs(options)));
@@ -74,6 +82,21 @@ namespace Tests
 
             Assert.Contains("Number of errors found: 2", texts);
             Assert.Equal(2, texts.FindAll(text => text.StartsWith("B1: ") || text.StartsWith("P1: ")).Count);
+        }
+
+        [Fact]
+        public void MarkThatFailsWhileWritingIsAnErrorAndLeavesNoFile()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            Piece plate = Pieces.Plate();
+            plate.Section.Parameters.Clear();
+            List<string> texts = Run(folder, new List<int>(), plate);
+
+            Assert.Contains("Number of errors found: 1", texts);
+            Assert.Contains(texts, text => text.StartsWith("P1: CAM file not written: "));
+            Assert.True(File.Exists(Path.Combine(folder, "B1.cam")));
+            Assert.False(File.Exists(Path.Combine(folder, "P1.cam")));
         }
     }
 }

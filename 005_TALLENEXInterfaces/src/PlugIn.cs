@@ -32,6 +32,11 @@ namespace TALLENEX.Interfaces
         private string mPlugInAttribute;
 
         /// <summary>
+        /// Why the plug-in assembly could not be loaded, if it failed with an exception.
+        /// </summary>
+        private string mLoadError;
+
+        /// <summary>
         /// Initialize path of this plugin.
         /// </summary>
         /// <param name="path">Path to be initialized with.</param>
@@ -168,9 +173,9 @@ namespace TALLENEX.Interfaces
                 if (!File.Exists(strPname))
                     return;
 
-                // LoadFile loads by exact path, so two folders holding the same assembly give two
-                // separate loads.
-                PlugInAssembly = Assembly.LoadFile(strPname);
+                // LoadFile loads by exact, full path, so two folders holding the same assembly give
+                // two separate loads.
+                PlugInAssembly = Assembly.LoadFile(Path.GetFullPath(strPname));
 
                 // Minor error checking to make sure this IPlugIn exists.
                 if (PlugInAssembly != null)
@@ -213,17 +218,25 @@ namespace TALLENEX.Interfaces
                 // More than likely a interface class from interface class.
                 foreach (var item in ex.LoaderExceptions)
                 {
-                    // The loader exceptions are read but not kept, so a partly loadable assembly
-                    // ends up unloaded.
-                    string m = item.ToString();
+                    // A partly loadable assembly ends up unloaded; each loader exception is kept
+                    // for LoadError.
+                    mLoadError += item.Message + Environment.NewLine;
                 }
             }
             catch (Exception ex)
             {
                 // Any other exception, including a failing plug-in constructor, also ends with no
-                // plug-in.
-                string m = ex.Message;
+                // plug-in, and its message is kept for LoadError.
+                mLoadError = ex.GetBaseException().Message;
             }
+        }
+
+        /// <summary>
+        /// Why the plug-in failed to load with an exception, or null.
+        /// </summary>
+        public string LoadError
+        {
+            get { return mLoadError; }
         }
 
         /// <summary>

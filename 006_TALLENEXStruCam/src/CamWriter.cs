@@ -139,13 +139,14 @@ namespace TALLENEX.StruCam
             // Six decimal places are used for holes, contours, the shape profile and scribe data.
             // The header uses its own value of 3.
             int numberOfDecimalPlaces = 6;
-            // Any exception is swallowed by the empty catch below. The caller gets no signal, and
-            // the file can be left partly written, because Close is then skipped.
+            // On any exception the file is closed and removed, since it can be partly written,
+            // and the exception goes on to the caller.
+            StreamWriter sw = null;
             try
             {
 
 
-                var sw = new StreamWriter(outputFile);
+                sw = new StreamWriter(outputFile);
 
                 //Write the cam header based upon the version number of the cam file
                 WriteHeader(sw, mPiece, versionNumber);
@@ -213,7 +214,14 @@ namespace TALLENEX.StruCam
                 sw.Close();
             }
             catch (Exception)
-            { }
+            {
+                if (sw != null)
+                {
+                    sw.Close();
+                    File.Delete(outputFile);
+                }
+                throw;
+            }
         }
 
         /// <summary>
@@ -1217,9 +1225,9 @@ namespace TALLENEX.StruCam
 
                 if (numberOfDecimalPlaces < 9)
                 {
-                    // In version 3.0, X is written from currentHole.X without the extension
-                    // offset, unlike the older format, which uses WorldX plus xOffset.
-                    double xVal = currentHole.X;
+                    // In version 3.0, X is WorldX plus the extension offset, as in the older
+                    // format, but not rounded.
+                    double xVal = currentHole.WorldX + xOffset;
                     xString.Append(Format.DblToString(xVal, 0, ' ', numberOfDecimalPlaces) + mSeperator + axisCode);
                 }
 

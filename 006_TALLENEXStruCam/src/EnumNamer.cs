@@ -16,9 +16,14 @@ namespace TALLENEX.StruCam
         {
             Type type = value.GetType();
 
+            // A value with no member of its own, such as combined flags, gives its text.
+            string name = Enum.GetName(type, value);
+            if (name == null)
+                return value.ToString();
+
             // Get the attribute
             DescriptionAttribute[] attributes = (DescriptionAttribute[])
-                type.GetField(Enum.GetName(type, value)).GetCustomAttributes(typeof(DescriptionAttribute), false);
+                type.GetField(name).GetCustomAttributes(typeof(DescriptionAttribute), false);
 
             // If there's an attribute, return its description.
             if (attributes.Length == 0)

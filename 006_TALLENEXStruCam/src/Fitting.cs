@@ -61,9 +61,8 @@ namespace TALLENEX.StruCam
         public IList<ScribeContour> Contours
         {
             get { return mContours; }
-            // A list that is not a List<ScribeContour> is stored as null, which breaks AddContour
-            // and the bounds loop.
-            set { mContours = value as List<ScribeContour>; }
+            // A list that is not a List<ScribeContour> is copied into one.
+            set { mContours = value as List<ScribeContour> ?? new List<ScribeContour>(value); }
         }
 
         /// <summary>

@@ -71,7 +71,7 @@ namespace TALLENEX.StruCam
         /// <param name="fitting"></param>
         public bool AddFitting(Fitting fitting)
         {
-            // Always returns false, whether or not the fitting was added.
+            // True when the fitting was added, false when the group already holds it.
             bool result = false;
 
             // Check its doesn't already exist
@@ -79,7 +79,7 @@ namespace TALLENEX.StruCam
             {
                 // Add
                 this.mFittings.Add(fitting);
-                
+                result = true;
             }
             return result; 
         }

@@ -44,14 +44,14 @@ namespace TALLENEX.StruCam
                 {
                     Output.OutputMessage(GeneralStrings.PROCESSINGMARK + " " + record.Mark, false);
                     string camFile = Path.Combine(options.OutputDirectory, record.Mark + ".cam");
-                    new CamWriter(record.Piece).Write(camFile, CamVersion);
-                    if (File.Exists(camFile))
+                    try
                     {
+                        new CamWriter(record.Piece).Write(camFile, CamVersion);
                         log.Add(new ErrorLog(record.Mark, ErrorLog.ErrorLevel.Success));
                     }
-                    else
+                    catch (Exception ex)
                     {
-                        log.Add(new ErrorLog(record.Mark, ErrorLog.ErrorLevel.Error, "CAM file not written: " + camFile));
+                        log.Add(new ErrorLog(record.Mark, ErrorLog.ErrorLevel.Error, "CAM file not written: " + camFile + ": " + ex.Message));
                     }
                     done++;
                     ProgressEvent?.Invoke(this, new OutputProgressEventArgs(done * 100 / options.MarkRecordList.Count));

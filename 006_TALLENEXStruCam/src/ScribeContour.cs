@@ -64,8 +64,13 @@ namespace TALLENEX.StruCam
                 if (dstvScribeContour.MarkPoint[i].DimensionReference != DimensionReference.Symmetric)
                 {
                     // Symmetric points may sit among points of another reference, but two
-                    // different non-symmetric references throw.
-                    if (dstvScribeContour.MarkPoint[i].DimensionReference != dstvDimRef)
+                    // different non-symmetric references throw. The first non-symmetric
+                    // reference is the contour's.
+                    if (dstvDimRef == DimensionReference.Symmetric)
+                    {
+                        dstvDimRef = dstvScribeContour.MarkPoint[i].DimensionReference;
+                    }
+                    else if (dstvScribeContour.MarkPoint[i].DimensionReference != dstvDimRef)
                     {
                         throw new Exception("ProcessScribeContourToCam: DstvScribeContour points contain different DimensionReference types!");
                     }
