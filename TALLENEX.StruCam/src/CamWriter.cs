@@ -154,9 +154,9 @@ namespace TALLENEX.StruCam
                 // For RSA sections the web mitres are swapped and the holes are reversed. This
                 // happens after the header is written, so the header's Mitre F and Mitre R lines
                 // still hold the values from before the swap.
-                bool isRSAInGenericSignature = (mPiece.PieceSection.Shape == "RSA");
+                bool isRSAInGenericSignature = (mPiece.Section.Shape == "RSA");
 
-                if (mPiece.PieceSection.Shape == "RSA")
+                if (mPiece.Section.Shape == "RSA")
                 {
                     mPiece.SwapWebMitres();
                 }
@@ -1254,7 +1254,7 @@ namespace TALLENEX.StruCam
 
             if (face == Face.TopFlange || face == Face.BottomFlange)
             {
-                partWidth = currentPiece.PieceSection.Width;
+                partWidth = currentPiece.Section.Width;
                 // offSet is the divisor for the centre-line references. Angles always use -1,
                 // which flips the sign of those results.
                 offSet = -1; //Top & Bottom flanges are measured upwards from bottom as y
@@ -1262,7 +1262,7 @@ namespace TALLENEX.StruCam
             else if (face == Face.Web || face == Face.RearWeb)
             {
                 offSet = 1;
-                partWidth = currentPiece.PieceSection.Depth;
+                partWidth = currentPiece.Section.Depth;
             }
 
             // This override comes after the face checks, so for an angle it applies on every face.

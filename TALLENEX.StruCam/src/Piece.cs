@@ -41,15 +41,6 @@ namespace TALLENEX.StruCam
             set { mSection = value; }
         }
 
-        /// <summary>
-        /// The section the piece is cut from; the same as Section.
-        /// </summary>
-        public Section PieceSection
-        {
-            get { return mSection; }
-            set { mSection = value; }
-        }
-
         public HoleList HoleList
         {
             get { return mHoleList; }
