@@ -154,14 +154,14 @@ namespace TALLENEX.StruCam
                 // For RSA sections the web mitres are swapped and the holes are reversed. This
                 // happens after the header is written, so the header's Mitre F and Mitre R lines
                 // still hold the values from before the swap.
-                bool isRSAInGenericSignature = (mPiece.Section.Shape == "RSA");
+                bool isRSA = (mPiece.Section.Shape == "RSA");
 
                 if (mPiece.Section.Shape == "RSA")
                 {
                     mPiece.SwapWebMitres();
                 }
 
-                if (isRSAInGenericSignature)
+                if (isRSA)
                 {
                     mPiece.HolesReverse();
                 }

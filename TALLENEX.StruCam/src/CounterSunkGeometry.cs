@@ -88,13 +88,13 @@ namespace TALLENEX.StruCam
                             double[] arrayOfDoubles = new double[5];
                             for (int i = 0; i < 5; i++)
                             {
-                                double count;
+                                double value;
                                 // NumberStyles.Any with the invariant culture accepts "5.0" and
                                 // also forms such as "5,000" (group separator). A single bad
                                 // number drops the whole line.
-                                if (Double.TryParse(columns[i + 1], NumberStyles.Any, CultureInfo.InvariantCulture, out count))
+                                if (Double.TryParse(columns[i + 1], NumberStyles.Any, CultureInfo.InvariantCulture, out value))
                                 {
-                                    arrayOfDoubles[i] = count;
+                                    arrayOfDoubles[i] = value;
                                 }
                                 else
                                 {

@@ -90,12 +90,12 @@ namespace TALLENEX.StruCam
 				Vector2 p2 = new Vector2(dsp2.X, dsp2.Y);
 
 				// Create arc or straight edge
-                double result = dsp1.Radius;
-				if (result != 0.0)
+                double radius = dsp1.Radius;
+				if (radius != 0.0)
 				{
 					// Sign of the radius encodes direction: negative is clockwise, positive is
 					// anticlockwise. For example -10 gives a clockwise arc of radius 10.
-					ArcDirection arcDirection = (result < 0.0) ? ArcDirection.Clockwise : ArcDirection.AntiClockwise;
+					ArcDirection arcDirection = (radius < 0.0) ? ArcDirection.Clockwise : ArcDirection.AntiClockwise;
                     if (ContourArcEdge.msCompatibilityMode == ArcCompatibilityMode.AC)
                     {
                         // In TALLENEX compatibility mode the direction is mirrored on the top
@@ -106,7 +106,7 @@ namespace TALLENEX.StruCam
                             arcDirection = (arcDirection == ArcDirection.AntiClockwise) ? ArcDirection.Clockwise : ArcDirection.AntiClockwise;
                         }
                     }
-					AddEdge(new ContourArcEdge(p1, p2, Math.Abs(result), arcDirection));
+					AddEdge(new ContourArcEdge(p1, p2, Math.Abs(radius), arcDirection));
 				}
 				else
 				{
