@@ -896,7 +896,7 @@ namespace LorviVia.BIMReview.SolidWorks2013Addin
           {
             tessellation.NeedFaceFacetMap = true;
             tessellation.ImprovedQuality = true;
-            tessellation.MatchType = '\x0002';
+            tessellation.MatchType = 2;
 
             bool result = tessellation.Tessellate();
             if (result)

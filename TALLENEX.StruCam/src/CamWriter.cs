@@ -477,7 +477,7 @@ namespace TALLENEX.StruCam
                 // then written without re-rotating, so its point order is kept.
                 string scribeTypeChar = Cam.ConvertScribeTypeToChar(contour.ScribeProfileType);
                 outputFile.WriteLine("*" + scribeTypeChar);
-                this.OutputContour(outputFile, (Contour)contour, header, versionNumber, numberOfDecimalPlaces, false, xOffset);
+                this.OutputContour(outputFile, contour, header, versionNumber, numberOfDecimalPlaces, false, xOffset);
             }
         }
 
@@ -1171,7 +1171,7 @@ namespace TALLENEX.StruCam
                     // The slot ID is "S" followed by the number. Because typeString is always
                     // empty here, this pads with 5 spaces, the same as the no-slot case.
                     string tempString = Format.IntToString(currentHole.SlotId, 4, ' ');
-                    slotIDString.Append(tempString.TrimStart(Array.Empty<char>()));
+                    slotIDString.Append(tempString.TrimStart());
                     slotIDString.Insert(0, "S");
 
                     string leftPad = new string(' ', (5 - typeString.Length));

@@ -26,7 +26,7 @@ namespace TALLENEX.StruCam
         private string mMark;      // "Mark"
         private string mMessage;   // "message"
 
-        #region ".ctor" constructors
+        #region Constructors
         public ErrorLog(string markName, ErrorLevel errorLevel)
         {
             this.Mark = markName;
