@@ -128,16 +128,13 @@ namespace TALLENEX.Interfaces
                 // Get the assembly for this plugin.
                 var assembly = InternalPlugIn.GetType().Assembly;
 
-                // Get the assembly name and parse to variable.
-                var assemblyName = assembly.GetName().Name;
-
                 // Check the assembly to see if it has attributes.
                 if (Attribute.IsDefined(assembly, typeof(AssemblyTitleAttribute)))
                 {
                     // Use title to display.
                     var titleAttribute = (AssemblyTitleAttribute)Attribute.GetCustomAttribute(assembly, typeof(AssemblyTitleAttribute));
 
-                    // The name read above is not used as a fallback, so an untitled assembly still
+                    // The assembly name is not used as a fallback, so an untitled assembly still
                     // yields an empty title.
                     if (titleAttribute != null)
                         strTitle = titleAttribute.Title;
