@@ -263,7 +263,7 @@ namespace TALLENEX.StruCam
                 theHeader = "* Contract : " + theContract + "    Mark : " + currentPiece.Mark + "    Revision : " + currentPiece.Revision + "     Date : " + theDate +
                     "    Version : 1.5    Type : " + theType;
                 outputFile.WriteLine(theHeader);
-                this.WriteHeaderV11(outputFile, currentPiece, versionNumber);
+                this.WriteHeaderV15(outputFile, currentPiece, versionNumber);
                 return;
             }
             else if (versionNumber == 30)
@@ -273,7 +273,7 @@ namespace TALLENEX.StruCam
                 theHeader = "* Contract : " + theContract + "    Mark : " + currentPiece.Mark + "    Revision :      Date : " + theDate +
                     "    Version : 3.0    Type : " + theType;
                 outputFile.WriteLine(theHeader);
-                this.WriteHeaderV12(outputFile, currentPiece, versionNumber);
+                this.WriteHeaderV30(outputFile, currentPiece, versionNumber);
 
             }
         }
@@ -284,7 +284,7 @@ namespace TALLENEX.StruCam
         /// <param name="outputFile">File stream.</param>
         /// <param name="currentPiece">The current piece.</param>
         /// <param name="versionNumber">The version number.</param>
-		private void WriteHeaderV12(StreamWriter outputFile, Piece currentPiece, int versionNumber)
+		private void WriteHeaderV30(StreamWriter outputFile, Piece currentPiece, int versionNumber)
         {
 
             outputFile.WriteLine("* No. of Components");
@@ -363,7 +363,7 @@ namespace TALLENEX.StruCam
         /// <param name="outputFile">File stream.</param>
         /// <param name="currentPiece">The current piece.</param>
         /// <param name="versionNumber">The version number.</param>
-        private void WriteHeaderV11(StreamWriter outputFile, Piece currentPiece, int versionNumber)
+        private void WriteHeaderV15(StreamWriter outputFile, Piece currentPiece, int versionNumber)
         {
             outputFile.WriteLine("* No. of Components");
             outputFile.WriteLine(Format.IntToString(1, 5, ' '));
